@@ -21,6 +21,11 @@ namespace Win32
             RunAppAtTime(applicationEvent, startTime);
         }
     }
+    [StructLayout(LayoutKind.Sequential)]
+    public class SystemTime
+    {
+        public short wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds;
+    }
     public static partial class CoreDLL
     {
         [DllImport("CoreDLL.dll")]
@@ -55,6 +60,11 @@ namespace Win32
 
         [DllImport("CoreDLL.dll", EntryPoint = "EventModify")]
         private static extern int EventModify(IntPtr handle, int eventAction);
+
+        public static int SetEvent(IntPtr handle)
+        {
+            return EventModify(handle, 3);
+        }
 
         [DllImport("CoreDLL.dll")]
         public static extern int CloseHandle(IntPtr handle);
